@@ -8,6 +8,7 @@ using System.Xml.XPath;
 using System.Diagnostics;
 using System.Reflection;
 using System.Drawing.Printing;
+using PXCComLib;
 namespace IxriZa {
 	public partial class ElravioMain : UserControl {
 
@@ -276,6 +277,125 @@ namespace IxriZa {
 			return true;
 		}
 		// #endregion
+
+		// #region Print handlers
+		private void pd_BeginPrint1(object sender, PrintEventArgs e) {
+			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint1: " + ActiveJob.CheckId);
+			ActiveJob.IsOverflow = false;
+		}
+
+		private void pd_QueryPageSettings1(object sender, QueryPageSettingsEventArgs e) {
+			if (ActiveJob.IsOverflow) {
+				SetPageSettings(e.PageSettings, ActiveJob.OverflowPaperSize, ActiveJob.OverflowSource);
+			} else {
+				SetPageSettings(e.PageSettings, ActiveJob.CheckPaperSize, ActiveJob.CheckSource);
+			}
+		}
+
+		private void pd_PrintPage1(object sender, PrintPageEventArgs e) {
+			gPage = e.Graphics;
+			DrawPage(ActiveJob.IsOverflow);
+			e.HasMorePages = false;
+			if (ActiveJob.NeedsOverflow) {
+				if (ActiveJob.SamePrinter) {
+					ActiveJob.StartingIndex += ActiveJob.CurrentStub.OverflowSize;
+					ActiveJob.IsOverflow = true;
+					e.HasMorePages = true;
+					return;
+				}
+				NeedOverflowPass = true;
+			}
+			GetNextJobInQueue();
+		}
+
+		private void pd_BeginPrint2(object sender, PrintEventArgs e) {
+			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint2: " + ActiveJob.CheckId);
+			ActiveJob.StartingIndex = ActiveJob.CheckStub.OverflowSize;
+			ActiveJob.IsOverflow = true;
+		}
+
+		private void pd_QueryPageSettings2(object sender, QueryPageSettingsEventArgs e) {
+			SetPageSettings(e.PageSettings, ActiveJob.OverflowPaperSize, ActiveJob.OverflowSource);
+		}
+
+		private void pd_PrintPage2(object sender, PrintPageEventArgs e) {
+			gPage = e.Graphics;
+			DrawPage(true);
+			e.HasMorePages = ActiveJob.NeedsOverflow;
+			if (e.HasMorePages) {
+				ActiveJob.StartingIndex += ActiveJob.CurrentStub.OverflowSize;
+			} else {
+				GetNextJobInQueue();
+			}
+		}
+
+		private static void SetPageSettings(PageSettings ps, PaperSize size, PaperSource source) {
+			ps.PaperSize = size;
+			if (source != null) {
+				ps.PaperSource = source;
+			}
+		}
+
+		private void GetNextJobInQueue() {
+			JobIndex++;
+			NextJob = JobIndex < ActiveQueue.PrintJobs.Count ? (PrintJob)ActiveQueue.PrintJobs[JobIndex] : null;
+			ActiveJob = NextJob;
+		}
+
+		private PaperSize FindSize(StubFile stub, PrinterSettings.PaperSizeCollection sizes) {
+			foreach (PaperSize ps in sizes) {
+				if (ps.Width == stub.Width && ps.Height == stub.Height) {
+					return ps;
+				}
+			}
+			return new PaperSize("Custom", stub.Width, stub.Height);
+		}
+
+		private PaperSource FindBin(string bin, PrinterSettings.PaperSourceCollection sources) {
+			foreach (PaperSource ps in sources) {
+				if (ps.SourceName == bin) {
+					return ps;
+				}
+			}
+			return null;
+		}
+
+		internal void PreviewPage(Graphics g, int h, int v) {
+			gPage = g;
+			hScroll = h;
+			vScroll = v;
+			bPreview = true;
+			DrawPage(ActiveJob.IsOverflow);
+		}
+		// #endregion Print handlers
+
+		// #region PDF printer
+		private void OpenPDF(string fileName) {
+			Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "OpenPDF: " + fileName);
+			if (MainCpx == null) {
+				MainCpx = new CPXCControlEx();
+			}
+			xPrinter = MainCpx.get_Printer(PDFPrinter);
+			xPrinter.OnFileSaved += new OnFileSavedEventHandler(xPrinter_OnFileSaved);
+			xPrinter.set_Option("Save.File", fileName);
+			PDFFinished = false;
+			xPrinter.ApplyOptions(0);
+		}
+
+		private void xPrinter_OnFileSaved(int jobID, string fileName) {
+			Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PDF saved: " + fileName);
+			PDFFinished = true;
+		}
+
+		private void ClosePDF() {
+			Trace.WriteLineIf(TraceLevelSwitch.TraceError, ">>>ERROR<<< ClosePDF: the PDF printer did not save the file");
+			if (xPrinter != null) {
+				xPrinter.Close();
+				xPrinter = null;
+			}
+			PDFFinished = true;
+		}
+		// #endregion PDF printer
 
 		// #region SendCategory
 		public bool SendCategory(string category) {

@@ -25,6 +25,10 @@ namespace IxriZa
 
 		internal static ElravioMain Instance;
 
+		internal static string LastErrorMessage = "";
+
+		internal static string MyRegistryKey = @"HKEY_CURRENT_USER\Software\Zalvario\Print Engine";
+
 		private PrivateFontCollection pfc = new PrivateFontCollection();
 		private FontFamily MICRff;
 
@@ -795,6 +799,62 @@ namespace IxriZa
 		#endregion
 
 		#region Private Methods
+
+		internal static void MarkTrace()
+		{
+			Trace.WriteLine("---------- " + DateTime.Now.ToString("HH:mm:ss.fff") + " ----------");
+		}
+
+		internal static int IntParse(string value)
+		{
+			return IntParse(value, 0);
+		}
+
+		internal static int IntParse(string value, int defaultValue)
+		{
+			int result;
+			return int.TryParse(value, out result) ? result : defaultValue;
+		}
+
+		internal static float FloatParse(string value, float defaultValue)
+		{
+			float result;
+			return float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result) ? result : defaultValue;
+		}
+
+		internal static double DoubleParse(string value, double defaultValue)
+		{
+			double result;
+			return double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result) ? result : defaultValue;
+		}
+
+		internal static void SetZoom(int percent)
+		{
+			fZoom = percent / 100F;
+		}
+
+		internal FontObj GetFont(string name, float size, FontStyle style)
+		{
+			foreach (FontObj fo in FontList)
+			{
+				if (fo.Name == name && fo.Size == size && fo.Style == style)
+					return fo;
+			}
+			FontObj newFont = new FontObj();
+			newFont.Name = name;
+			newFont.Size = size;
+			newFont.Style = style;
+			newFont.FontFont = new Font(name, size, style);
+			FontList.Add(newFont);
+			return newFont;
+		}
+
+		private void GetMICRFont()
+		{
+			string fontFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "MICR.ttf");
+			pfc.AddFontFile(fontFile);
+			MICRff = pfc.Families[0];
+		}
 
 		#endregion
 

@@ -10,30 +10,8 @@ using System.Resources;
 
 namespace IxriZa
 {
-    [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDual)]
-        public class ElravioMain : UserControl
+    public partial class ElravioMain : UserControl
     {
-        private int hScroll, vScroll;
-        private Graphics gPage;
-        private bool bPreview = false;
-        internal ElravioPreview PreviewWindow;
-        private DateTime PageFromTime, PageToTime;
-        private bool AutomatedTesting = false;
-
-        internal PrintJob ActiveJob;
-        internal bool IsMiddlePage = false;
-        private float CurrentVoidFontSize, AdjustX, AdjustY;
-        private float VoidFontSize;
-        private int HashColor;
-        private Color VoidFontColor;
-        internal bool IsFirstPage = false, IsLastPage = false;
-        private string MICRAmount;
-        private string MICRLine;
-        private string CurrentVoidString;
-
-        string[] LongMonths = { "", "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
-        string[] ShortMonths = { "", "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
-
         internal static TraceSwitch TraceLevelSwitch = new TraceSwitch("TraceLevelSwitch", "Entire Application");
 
         internal static float fZoom = 1;
@@ -405,7 +383,7 @@ namespace IxriZa
                 for (int i = 0; i < ActiveJob.CurrentStub.Regions.Count; i++)
                 {
                     StubRegion ThisRegion = (StubRegion)ActiveJob.CurrentStub.Regions[i];
-                    if (ThisRegion.Type == RegionType.Address)
+                    if (ThisRegion.Type == TypeEnum.CheckRegion)
                     {
                         int t;
                         if (CurrentVoidString != ActiveJob.VoidString)
@@ -480,7 +458,7 @@ namespace IxriZa
             for (int i = 0; i < ActiveJob.CurrentStub.Regions.Count; i++)
             {
                 StubRegion ThisRegion = (StubRegion)ActiveJob.CurrentStub.Regions[i];
-                if (ThisRegion.Type == RegionType.Address)
+                if (ThisRegion.Type == TypeEnum.CheckRegion)
                 {
                     RectangleF r;
                     if (bPreview)

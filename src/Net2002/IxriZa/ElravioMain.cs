@@ -897,6 +897,65 @@ namespace IxriZa
 			gDrawLine(gSize, line.Left, line.Top, line.Left + line.Width, line.Top, System.Drawing.Color.Black, line.LineStyle);
 		}
 
+		private void gDrawLine(int gSize, int gX1, int gY1, int gX2, int gY2, Color gColor, DashStyle gDashStyle)
+		{
+			RectangleF r = PageRect(gX1, gY1, gX2 - gX1, gY2 - gY1);
+			using (Pen pen = new Pen(gColor, gSize))
+			{
+				pen.DashStyle = gDashStyle;
+				gPage.DrawLine(pen, r.Left, r.Top, r.Right, r.Bottom);
+			}
+		}
+
+		private void gDrawBox(int gSize, StubBox box)
+		{
+			RectangleF r = PageRect(box.Left, box.Top, box.Width, box.Height);
+			using (Pen pen = new Pen(System.Drawing.Color.Black, gSize))
+			{
+				pen.DashStyle = box.LineStyle;
+				gPage.DrawRectangle(pen, r.Left, r.Top, r.Width, r.Height);
+			}
+		}
+
+		private void gFillRectangle(Color gColor, int gX, int gY, int gWidth, int gHeight)
+		{
+			using (Brush brush = new SolidBrush(gColor))
+			{
+				gPage.FillRectangle(brush, PageRect(gX, gY, gWidth, gHeight));
+			}
+		}
+
+		private void gDrawImage(string gFilePath, int gLeft, int gTop, int gWidth, int gHeight, bool gKeepAspectRatio)
+		{
+			try
+			{
+				using (Image image = Image.FromFile(gFilePath))
+				{
+					float w = gWidth;
+					float h = gHeight;
+					if (gKeepAspectRatio)
+					{
+						float scale = Math.Min(w / image.Width, h / image.Height);
+						w = image.Width * scale;
+						h = image.Height * scale;
+					}
+					gPage.DrawImage(image, PageRect(gLeft, gTop, w, h));
+				}
+			}
+			catch (Exception e)
+			{
+				Trace.WriteLineIf(ElravioMain.TraceLevelSwitch.TraceError, ">>>ERROR<<< DrawImage (" + e.GetType().ToString() + "): " + gFilePath + ": " + e.Message);
+			}
+		}
+
+		// page area in preview (zoomed, scrolled) or print (adjusted) coordinates
+		private RectangleF PageRect(float gX, float gY, float gWidth, float gHeight)
+		{
+			if (bPreview == true)
+				return new RectangleF(gX*fZoom - hScroll, gY*fZoom - vScroll, gWidth*fZoom, gHeight*fZoom);
+			return new RectangleF(gX - AdjustX, gY - AdjustY, gWidth, gHeight);
+		}
+
 		#endregion
 	}
 }

@@ -1,0 +1,16 @@
+namespace IxriZa
+{
+	partial class ElravioMain
+	{
+		#region Component Designer generated code
+
+		private void InitializeComponent()
+		{
+			this.components = new System.ComponentModel.Container();
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.Name = "ElravioMain";
+		}
+
+		#endregion
+	}
+}
