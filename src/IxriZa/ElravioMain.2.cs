@@ -281,6 +281,7 @@ namespace IxriZa {
 		// #region Print handlers
 		private void pd_BeginPrint1(object sender, PrintEventArgs e) {
 			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint1: " + ActiveJob.CheckId);
+			SetPageSettings(((PrintDocument)sender).DefaultPageSettings, ActiveJob.CheckPaperSize, ActiveJob.CheckSource);
 			ActiveJob.IsOverflow = false;
 		}
 
@@ -293,7 +294,7 @@ namespace IxriZa {
 		}
 
 		private void pd_PrintPage1(object sender, PrintPageEventArgs e) {
-			gPage = e.Graphics;
+			SetPageGraphics(e.Graphics);
 			DrawPage(ActiveJob.IsOverflow);
 			e.HasMorePages = false;
 			if (ActiveJob.NeedsOverflow) {
@@ -310,6 +311,7 @@ namespace IxriZa {
 
 		private void pd_BeginPrint2(object sender, PrintEventArgs e) {
 			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint2: " + ActiveJob.CheckId);
+			SetPageSettings(((PrintDocument)sender).DefaultPageSettings, ActiveJob.OverflowPaperSize, ActiveJob.OverflowSource);
 			ActiveJob.StartingIndex = ActiveJob.CheckStub.OverflowSize;
 			ActiveJob.IsOverflow = true;
 		}
@@ -319,7 +321,7 @@ namespace IxriZa {
 		}
 
 		private void pd_PrintPage2(object sender, PrintPageEventArgs e) {
-			gPage = e.Graphics;
+			SetPageGraphics(e.Graphics);
 			DrawPage(true);
 			e.HasMorePages = ActiveJob.NeedsOverflow;
 			if (e.HasMorePages) {
@@ -327,6 +329,15 @@ namespace IxriZa {
 			} else {
 				GetNextJobInQueue();
 			}
+		}
+
+		// Page units of a hundredth of an inch, as the stub's positions, set as points scaled by 0.72
+		// (Mono's printing clips text right in points only).
+		private void SetPageGraphics(Graphics g) {
+			gPage = g;
+			gPage.PageUnit = GraphicsUnit.Point;
+			gPage.ResetTransform();
+			gPage.ScaleTransform(0.72F, 0.72F);
 		}
 
 		private static void SetPageSettings(PageSettings ps, PaperSize size, PaperSource source) {

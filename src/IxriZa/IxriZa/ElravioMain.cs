@@ -157,6 +157,8 @@ namespace IxriZa
 				Trace.WriteLineIf( TraceLevelSwitch.TraceInfo, "BeginCheck: " + queue.ToString() + ", " + checkid.ToString() );
 				CurrentCheck = new CheckObj();
 				CurrentCheck.CheckId = checkid;
+				CurrentCategory = null;
+				CurrentField = null;
 				Q.Checks.Add( CurrentCheck );
 				AmountFormatIndex = -1;
 			}
