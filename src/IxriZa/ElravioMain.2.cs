@@ -332,12 +332,11 @@ namespace IxriZa {
 		}
 
 		// Page units of a hundredth of an inch, as the stub's positions, set as points scaled by 0.72
-		// (Mono's printing clips text right in points only).
+		// (Mono's printing clips text right in points only); rotated text returns to PageTransform.
 		private void SetPageGraphics(Graphics g) {
 			gPage = g;
 			gPage.PageUnit = GraphicsUnit.Point;
-			gPage.ResetTransform();
-			gPage.ScaleTransform(0.72F, 0.72F);
+			gPage.Transform = PageTransform = new System.Drawing.Drawing2D.Matrix(0.72F, 0, 0, 0.72F, 0, 0);
 		}
 
 		private static void SetPageSettings(PageSettings ps, PaperSize size, PaperSource source) {
@@ -373,6 +372,7 @@ namespace IxriZa {
 
 		internal void PreviewPage(Graphics g, int h, int v) {
 			gPage = g;
+			PageTransform = g.Transform;
 			hScroll = h;
 			vScroll = v;
 			bPreview = true;

@@ -44,6 +44,7 @@ namespace IxriZa
 		private int vScroll;
 
 		private Graphics gPage;
+		private System.Drawing.Drawing2D.Matrix PageTransform;
 
 		private bool bPreview;
 

@@ -759,7 +759,7 @@ namespace IxriZa
 							}
 							else
 								gPage.DrawString(gText, gFont, gBrush, (gField.Top - AdjustY), (gField.Left - AdjustX) + adjust + gTop);
-							gPage.ResetTransform();
+							gPage.Transform = PageTransform;
 						}
 						else
 						{
@@ -770,7 +770,7 @@ namespace IxriZa
 							}
 							else
 								gPage.DrawString(gText, gFont, gBrush, -gHeight - (gField.Top - AdjustY), (gField.Left - AdjustX) + adjust + gTop);
-							gPage.ResetTransform();
+							gPage.Transform = PageTransform;
 						}
 					}
 					else if (gField.Backwards == true)
@@ -782,7 +782,7 @@ namespace IxriZa
 						}
 						else
 							gPage.DrawString(gText, gFont, gBrush, -gHeight - (gField.Top - AdjustY), -gWidth - (gField.Left - AdjustX + adjust - gTop));
-						gPage.ResetTransform();
+						gPage.Transform = PageTransform;
 					}
 					else
 					{
@@ -793,7 +793,7 @@ namespace IxriZa
 						}
 						else
 							gPage.DrawString(gText, gFont, gBrush, gField.Top - AdjustY, -gWidth - (gField.Left - AdjustX + adjust - gTop));
-						gPage.ResetTransform();
+						gPage.Transform = PageTransform;
 					}
 				}
 				else
@@ -817,7 +817,7 @@ namespace IxriZa
 							}
 							else
 								gPage.DrawString(gText, gFont, gBrush, (gField.Left - AdjustX) + adjust , -gHeight - (gField.Top - AdjustY - gTop));
-							gPage.ResetTransform();
+							gPage.Transform = PageTransform;
 						}
 						else
 						{
@@ -828,7 +828,7 @@ namespace IxriZa
 							}
 							else
 								gPage.DrawString(gText, gFont, gBrush, -gWidth - (gField.Left - AdjustX - adjust), -gHeight - (gField.Top - AdjustY - gTop));
-							gPage.ResetTransform();
+							gPage.Transform = PageTransform;
 						}
 					}
 					else if (gField.Backwards == true)
@@ -840,7 +840,7 @@ namespace IxriZa
 						}
 						else
 							gPage.DrawString(gText, gFont, gBrush, -gWidth - (gField.Left - AdjustX - adjust), gField.Top - AdjustY + gTop);
-						gPage.ResetTransform();
+						gPage.Transform = PageTransform;
 					}
 					else
 					{
