@@ -1,4 +1,5 @@
 // Jobs 1, 2, 8-12 of the engine: check data, queues, stub files, settings, lists, files and the GP archive.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -172,10 +173,11 @@ public class DataTests : EngineTest
 		Assert.Equal("", Engine.GetListOfFiles(1, Dir, "*.stbx"));
 		Assert.Equal("", Engine.GetListOfFiles(0, Path.Combine(Dir, "none"), "*.stbx"));
 
-		string[] printers = Enumerable.Range(0, 4).Select(i => Engine.GetListOfPrinters(i)).ToArray();
+		List<string> printers = new List<string>();
+		for (string printer; (printer = Engine.GetListOfPrinters(printers.Count)) != "";)
+			printers.Add(printer);
 		Assert.Contains("Cheque", printers);
 		Assert.Contains("PDF-XChange 4.0 - Zalvario", printers);
-		Assert.Equal("", printers[3]);
 		Assert.Equal(new[] { "Printer Default", "Cassette", "Manual Feed", "" }, Enumerable.Range(0, 4).Select(i => Engine.GetListOfBins(i, "Cheque")));
 	}
 

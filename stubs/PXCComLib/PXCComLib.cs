@@ -46,7 +46,7 @@ namespace PXCComLib
 		// Takes the options: the next PDF the queue writes is saved as "Save.File".
 		public void ApplyOptions(int flags)
 		{
-			string fileName = options["Save.File"];
+			string fileName = options["Save.File"].Replace('\\', '/');	// a Windows path, as the driver takes it
 			var known = new HashSet<string>(Directory.GetFiles(OutputFolder, "*.pdf"));
 			int id = ++jobID;
 			new Thread(() => WaitAndSave(known, fileName, id)) { IsBackground = true }.Start();
