@@ -74,6 +74,11 @@ public abstract class EngineTest : IDisposable
 		return Run("pdfinfo", pdf).Split('\n').Where(l => l.StartsWith("Pages:")).Select(l => int.Parse(l.Substring(6))).Single();
 	}
 
+	protected static int Images(string pdf)
+	{
+		return Run("pdfimages", "-list \"" + pdf + "\"").Split('\n').Count(l => l.Contains(" image "));
+	}
+
 	protected static string Text(string pdf, int page = 0)
 	{
 		string pages = page > 0 ? "-f " + page + " -l " + page + " " : "";

@@ -19,6 +19,7 @@ public class PrintTests : EngineTest
 
 		string pdf = NewDocuments("cheque", before, 1).Single();
 		Assert.Equal(1, Pages(pdf));
+		Assert.Equal(1, Images(pdf));
 		string text = Text(pdf);
 		Assert.Contains("Acme Supplies Ltd", text);
 		Assert.Contains("$1,234.50", text);
