@@ -17,7 +17,7 @@ namespace PXCComLib
 	{
 		public CPXCPrinter get_Printer(string printerName)
 		{
-			return new CPXCPrinter(printerName);
+			return new CPXCPrinter();	// the one PDF printer, whose queue writes into OutputFolder
 		}
 	}
 
@@ -30,13 +30,6 @@ namespace PXCComLib
 		int jobID;
 
 		public event OnFileSavedEventHandler OnFileSaved;
-
-		public string PrinterName { get; private set; }
-
-		internal CPXCPrinter(string printerName)
-		{
-			PrinterName = printerName;
-		}
 
 		public void set_Option(string name, string value)
 		{
