@@ -362,6 +362,12 @@ namespace IxriZa
                         }
                         return bNoBadRecs;
                     }
+                    else
+                    {
+                        ElravioMain.LastErrorMessage = "This is not a stub file: " + FileName;
+                        Trace.WriteLineIf(ElravioMain.TraceLevelSwitch.TraceError, ">>>ERROR<<< ReadOldFile: " + ElravioMain.LastErrorMessage);
+                        errors.AppendLine(ElravioMain.LastErrorMessage);
+                    }
                 }
             }
             catch (Exception err)
@@ -639,22 +645,22 @@ namespace IxriZa
             // Bold
             if ((nFontStyle & 1) == 1)
             {
-                _strFontStyle = "Bold ";
+                _strFontStyle += "Bold ";
             }
             // Italic
             if ((nFontStyle & 2) == 2)
             {
-                _strFontStyle = "Italic ";
+                _strFontStyle += "Italic ";
             }
             // Underline
             if ((nFontStyle & 4) == 4)
             {
-                _strFontStyle = "Underline ";
+                _strFontStyle += "Underline ";
             }
             // Strikeout
             if ((nFontStyle & 8) == 8)
             {
-                _strFontStyle = "Strikeout ";
+                _strFontStyle += "Strikeout ";
             }
             AddAttr(xAttList, "FontStyle", _strFontStyle);
         }
@@ -916,8 +922,11 @@ namespace IxriZa
                 Bits = temp1;
             }
 
-            ParseBase(xRegion, "Field", "Multi Text Reverse");
-            ParseMaxWidth();
+            if (CheckBits(14, "Multi Text Reverse") == true)
+            {
+                ParseBase(xRegion, "Field", "Multi Text Reverse");
+                ParseMaxWidth();
+            }
         }
 
         public void ParseMultiNumeric()

@@ -73,7 +73,8 @@ namespace IxriZa
 			XmlNode ndReg;
 			for (ndReg = ndRoot.FirstChild; ndReg != null; ndReg = ndReg.NextSibling)
 			{
-				stbfile.Regions.Add(ShowRegion(ndReg));
+				if (ndReg.NodeType == XmlNodeType.Element)
+					stbfile.Regions.Add(ShowRegion(ndReg));
 			}
 			stbfile.OverflowSize = 999999;
 			for (int i=0; i<stbfile.Regions.Count; i++)
@@ -133,7 +134,8 @@ namespace IxriZa
 			XmlNode ndNode;
 			for (ndNode = xReg.FirstChild; ndNode != null; ndNode = ndNode.NextSibling)
 			{
-				ShowNode(ndNode);
+				if (ndNode.NodeType == XmlNodeType.Element)
+					ShowNode(ndNode);
 			}
 			return CurrentRegion;
 

@@ -89,7 +89,7 @@ public class DataTests : EngineTest
 		string stb = Path.Combine(Dir, "legacy.stb");
 		WriteStb(stb,
 			"2\u00ffCheque\u00ff0\u00ff0\u00ff0\u00ff850\u00ff-350\u00ff0\u00ff0",
-			"8\u00ffPAY TO THE ORDER OF\u00ff0\u00ff50\u00ff-150\u00ff250\u00ff-170\u00ff0\u00ff0\u00ff0\u00ffArial\u00ff8\u00ff4\u00ff1",
+			"8\u00ffPAY TO THE ORDER OF\u00ff0\u00ff50\u00ff-150\u00ff250\u00ff-170\u00ff0\u00ff0\u00ff0\u00ffArial\u00ff8\u00ff4\u00ff3",
 			"64\u00ffCheck::Check Date\u00ff0\u00ff600\u00ff-60\u00ff800\u00ff-80\u00ff0\u00ff0\u00ff0\u00ffArial\u00ff10\u00ff1\u00ff0\u00ff2");
 
 		Assert.True(Engine.ConvertStb(stb, " "));
@@ -101,7 +101,7 @@ public class DataTests : EngineTest
 		XmlElement region = (XmlElement)root.SelectSingleNode("Region");
 		Assert.Equal("Check Region", region.GetAttribute("Type"));
 		XmlElement label = (XmlElement)region.SelectSingleNode("Field[@Type='Label']");
-		Assert.Equal(new[] { "PAY TO THE ORDER OF", "75", "169", "200", "20", "Right", "Bold " },
+		Assert.Equal(new[] { "PAY TO THE ORDER OF", "75", "169", "200", "20", "Right", "Bold Italic " },
 			new[] { "Name", "Left", "Top", "Width", "Height", "Align", "FontStyle" }.Select(label.GetAttribute));
 		Assert.Equal("January 1, 2000", ((XmlElement)region.SelectSingleNode("Field[@Type='Single Date']")).GetAttribute("DateFormat"));
 	}
@@ -113,11 +113,13 @@ public class DataTests : EngineTest
 		WriteStb(stb,
 			"2\u00ffCheque\u00ff0\u00ff0\u00ff0\u00ff850\u00ff-350\u00ff0\u00ff0",
 			"4\u00ffBox\u00ff0\u00ff10\u00ff-10",
+			"257\u00ffCheck::Memo\u00ff0",
 			"77\u00ffOdd\u00ff0");
 		string errors;
 
 		Assert.False(Engine.ValidateStb(stb, out errors));
 		Assert.Contains("Error on line 5: Box parameter index 5 doesn't match expected.", errors);
+		Assert.Contains("Error on line 6: Multi Text Reverse parameter index 3 doesn't match expected.", errors);
 		Assert.Contains("Unknown field type: 77", errors);
 
 		File.WriteAllBytes(stb, new byte[0]);
@@ -151,6 +153,14 @@ public class DataTests : EngineTest
 		Assert.Contains("HashColor:   175", log);
 		Assert.Contains("AdjustBaseValue: MICRX, 2.5", log);
 		Assert.EndsWith("Terminated\n", log);
+
+		// Without GP's connection library beside it, the engine still starts its trace.
+		string host = Directory.CreateDirectory(Path.Combine(Dir, "host")).FullName;
+		foreach (string file in Directory.GetFiles(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../example/bin/Debug/net48")))
+			if (!Path.GetFileName(file).StartsWith("GPConnNet"))
+				File.Copy(file, Path.Combine(host, Path.GetFileName(file)));
+		File.WriteAllText(Path.Combine(host, "init.calls"), "Initialize \"" + trace + "\" Info 1");
+		Assert.Contains("=> True", Run("mono", "\"" + Path.Combine(host, "ExampleHost.exe") + "\" \"" + Path.Combine(host, "init.calls") + "\""));
 	}
 
 	[Fact]

@@ -85,7 +85,7 @@ public abstract class EngineTest : IDisposable
 		return Run("pdftotext", "-layout " + pages + "\"" + pdf + "\" -");
 	}
 
-	static string Run(string program, string arguments)
+	protected static string Run(string program, string arguments)
 	{
 		ProcessStartInfo psi = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true };
 		using (Process p = Process.Start(psi))

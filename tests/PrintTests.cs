@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -165,5 +166,19 @@ public class PrintTests : EngineTest
 
 		Assert.False(Engine.PreviewCheck(42, "Payables", CheckStub, "", false, ""));
 		Assert.Equal("Queue not found: 42", Engine.GetLastError());
+
+		// A queue that holds only a PDF to print has no page to preview: resizing the window and End still work.
+		var errors = new System.Collections.Generic.List<Exception>();
+		Application.ThreadException += (sender, e) => errors.Add(e.Exception);
+		Assert.True(Engine.PrintPDF(4, Path.Combine(Dir, "none.pdf"), "Cheque", ""), Engine.GetLastError());
+		Assert.True(Engine.PreviewCheck(4, "Payables", CheckStub, "", false, ""), Engine.GetLastError());
+		preview = Application.OpenForms.Cast<Form>().Single();
+		preview.Size = new System.Drawing.Size(600, 500);
+		typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(preview, new object[] { new KeyEventArgs(Keys.End) });
+		preview.Refresh();
+		Application.DoEvents();
+		Assert.Equal("0 Pages", preview.Controls.OfType<ToolStrip>().Single().Items["lblPages"].Text);
+		Assert.Empty(errors);
+		Assert.True(Engine.PreviewClose());
 	}
 }

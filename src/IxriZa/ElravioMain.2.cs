@@ -101,6 +101,7 @@ namespace IxriZa {
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "DpiX              : " + g.DpiX);
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "DpiY              : " + g.DpiY);
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PixelOffsetMode   : " + g.PixelOffsetMode);
+							g.Dispose();
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "================================================================================");
 						} catch (Exception e2) {
 							LastErrorMessage = e2.Message;
@@ -227,6 +228,7 @@ namespace IxriZa {
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "DpiX              : " + g.DpiX);
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "DpiY              : " + g.DpiY);
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PixelOffsetMode   : " + g.PixelOffsetMode);
+							g.Dispose();
 							Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "================================================================================");
 						} catch (Exception e2) {
 							LastErrorMessage = e2.Message;
@@ -606,6 +608,8 @@ namespace IxriZa {
 				}
 				DataDate dd = new DataDate();
 				dd.Month = IntParse(month);
+				dd.Day = IntParse(day);
+				dd.Year = IntParse(year);
 				if (dd.Month < 1) {
 					if ((dd.Year + dd.Month + dd.Day) != 0) {
 						Trace.WriteLineIf(TraceLevelSwitch.TraceError, ">>>ERROR<<< SendFieldDateValue: Month is < 1 (" + month + ")");
@@ -616,8 +620,6 @@ namespace IxriZa {
 					Trace.WriteLineIf(TraceLevelSwitch.TraceError, ">>>ERROR<<< SendFieldDateValue: Month is > 12 (" + month + ")");
 					dd.Month = 13;
 				}
-				dd.Day = IntParse(day);
-				dd.Year = IntParse(year);
 				CurrentField.Values.Add(dd);
 				return true;
 			} catch (Exception e) {

@@ -272,6 +272,7 @@ namespace IxriZa
 						Trace.Listeners.RemoveAt(CurrentTrace);
 						CurrentTrace = -1;
 						CurrentTraceFileName = "";
+						TraceFile.Close();
 					}
 				}
 				else
@@ -297,6 +298,7 @@ namespace IxriZa
 						Trace.Listeners.RemoveAt(CurrentTrace);
 						CurrentTrace = -1;
 						CurrentTraceFileName = "";
+						TraceFile.Close();
 					}
 
 					if (CurrentTrace < 0)
@@ -326,7 +328,7 @@ namespace IxriZa
 					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "OS Version:   " + Environment.OSVersion);
 					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "CL Version:   " + Environment.Version);
 
-                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "GPConnNet Ver:" + gpConnType.Assembly.FullName);
+                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "GPConnNet Ver:" + gpConnType?.Assembly.FullName);
 
                     int tc = (Environment.TickCount & Int32.MaxValue) / 1000;
 					int bd = tc / 86400;
@@ -380,6 +382,7 @@ namespace IxriZa
 				if (cG < 0 || cG > 255) cG = 211;
 				if (cB < 0 || cB > 255) cB = 211;
 				Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "VoidFontColor:   " + cA + ", " + cR + ", " + cG + ", " + cB);
+				colorA = cA; colorR = cR; colorG = cG; colorB = cB;
 				VoidFontColor = Color.FromArgb(cA, cR, cG, cB);
 				var HC = GetReg("", "HashColor", "175");
 				HashColor = IntParse(HC, 175);

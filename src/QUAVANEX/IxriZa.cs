@@ -38,7 +38,8 @@ namespace IxriZa
 
                     // now, read the bytes into a byte array
                     Byte[] bytes = new Byte[numBytes];
-                    fileStream.Read(bytes, 0, numBytes);
+                    for (int read = 0, n = 1; read < numBytes && n > 0; read += n)
+                        n = fileStream.Read(bytes, read, numBytes - read);
 
                     string sqlCommand = "";
                     if (InternalFileInArchive(sqlConn, fileID, id) > 0)
@@ -190,7 +191,7 @@ namespace IxriZa
             string	testFile = sPreferedTemp + "test.tmp";
             try
             {
-                using (FileStream fs = new FileStream(testFile,FileMode.CreateNew,FileAccess.Write))
+                using (FileStream fs = new FileStream(testFile,FileMode.Create,FileAccess.Write))
                 {
                     fs.WriteByte(0xff);
                 }

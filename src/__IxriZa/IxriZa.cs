@@ -437,6 +437,7 @@ namespace IxriZa
                             gPage.DrawString(ActiveJob.VoidString, voidFontObj.FontFont, voidColorBrush, ThisRegion.Left - AdjustX, ThisRegion.Top - AdjustY);
                         }
                         gPage.ResetClip();
+                        voidColorBrush.Dispose();
                     }
                 }
             }
@@ -475,6 +476,7 @@ namespace IxriZa
 
                 }
             }
+            b.Dispose();
 
         }
         //**************************************************************************
@@ -506,7 +508,7 @@ namespace IxriZa
             {
                 TempString = " ";
 
-                gDrawString(index, TempString, stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
+                gDrawString(pos, TempString, stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
                 return;
             }
 

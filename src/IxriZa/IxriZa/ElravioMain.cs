@@ -53,7 +53,7 @@ namespace IxriZa
 		CheckObj GetCheck(int queue, int checkid)
 		{
 			PrintQueue Q = GetQueue( queue );
-			for( int i = 0; i < Q.Checks.Count; i++ )
+			for( int i = 0; Q != null && i < Q.Checks.Count; i++ )
 			{
 				CheckObj C = (CheckObj)Q.Checks[i];
 				if( C.CheckId == checkid )

@@ -364,6 +364,7 @@ namespace IxriZa
 						penFont = new LOGFONT();
 						font.ToLogFont(penFont);
 						penFont.lfWeight = MicrFontWeight;
+						font.Dispose();
 						font = Font.FromLogFont(penFont);
 					}
 					for (int i=0; i<n; i++)
@@ -374,6 +375,7 @@ namespace IxriZa
 							gPage.DrawString(s,font,BlackBrush, ((x + (i*12.5f))*fZoom) - hScroll, y*fZoom - vScroll);
 						}
 					}
+					font.Dispose();
 				}
 				else
 				{

@@ -21,6 +21,7 @@ namespace IxriZa
         internal ElravioPreview(ElravioMain mp)
         {
             Main = mp;
+            Main.ActiveJob = null;
             InitializeComponent();
 
             string sVal;
@@ -58,7 +59,6 @@ namespace IxriZa
                 cbZoom.SelectedIndex = 5;
 
             Preview1.MouseWheel += new MouseEventHandler(Preview1_MouseWheel);
-            Main.ActiveJob = null;
             Preview1.Cursor = Cursors.Hand;
             bnPrint.Visible = Main.bEnablePrintButton;
 
@@ -95,7 +95,7 @@ namespace IxriZa
 
         private void ChangeZoom()
         {
-            if (cbZoom.Text == "Whole Page")
+            if (cbZoom.Text == "Whole Page" && Main.ActiveJob != null)
             {
                 StubFile sf = Main.ActiveJob.CheckStub;
                 if (Main.ActiveJob.IsOverflow && Main.ActiveJob.OverflowStub != null)
@@ -178,8 +178,8 @@ namespace IxriZa
                             float newMax = oldXpos * ElravioMain.fZoom - oldP.X;
                             if (newMax < 0F)
                                 newMax = 0F;
-                            if (newMax > oldMaximumX)
-                                newMax = oldMaximumX;
+                            if (newMax > hScrollBar1.Maximum - hScrollBar1.LargeChange)
+                                newMax = hScrollBar1.Maximum - hScrollBar1.LargeChange;
                             hScrollBar1.Value = (int)newMax;
                         }
                         else
@@ -190,8 +190,8 @@ namespace IxriZa
                             float newMax = oldYpos * ElravioMain.fZoom - oldP.Y;
                             if (newMax < 0F)
                                 newMax = 0F;
-                            if (newMax > oldMaximumY)
-                                newMax = oldMaximumY;
+                            if (newMax > vScrollBar1.Maximum - vScrollBar1.LargeChange)
+                                newMax = vScrollBar1.Maximum - vScrollBar1.LargeChange;
                             vScrollBar1.Value = (int)newMax;
                         }
                         else
@@ -203,6 +203,8 @@ namespace IxriZa
 
         private void PageResize()
         {
+            if (Main.ActiveJob == null)
+                return;
             StubFile sf = Main.ActiveJob.CheckStub;
             if (Main.ActiveJob.IsOverflow && Main.ActiveJob.OverflowStub != null)
                 sf = Main.ActiveJob.OverflowStub;
@@ -288,6 +290,7 @@ namespace IxriZa
                 Main.PreviewPage(grafx.Graphics, iMaxX, iMaxY);
             }
             grafx.Render(e.Graphics);
+            grafx.Dispose();
         }
 
         private void bnClose_Click(object sender, EventArgs e)
@@ -432,7 +435,7 @@ namespace IxriZa
 
         private void bnLastPage_Click(object sender, EventArgs e)
         {
-            PageIndex = PageCount - 1;
+            PageIndex = Math.Max(PageCount - 1, 0);
             txtPage.Text = (PageIndex + 1).ToString();
             Preview1.Invalidate();
             SetButtons();
