@@ -355,20 +355,20 @@ namespace IxriZa
 					break;
 				}
 			}
-            StubFile newStub1 = MS.OpenStubFile( stubName );
+            StubFile newStub = MS.OpenStubFile( stubName );
 
-			if( newStub1 == null )
+			if( newStub == null )
 			{
 				Trace.WriteLineIf( TraceLevelSwitch.TraceError, ">>>ERROR<<< Stub file \"" + stubName + "\" is not valid" );
 				MessageBox.Show( "The Stub file named \"" + stubName + "\" is not valid" );
             }
 			else
 			{
-				Stubs.Add( newStub1 );
+				Stubs.Add( newStub );
 				Trace.WriteLineIf( TraceLevelSwitch.TraceVerbose, "Stub file \"" + stubName + "\" loaded" );
 				Trace.WriteLineIf( TraceLevelSwitch.TraceVerbose, "Stub file \"" + stubName + "\" last updated on " + File.GetLastWriteTime( stubName ) );
             }
-            return newStub1;
+            return newStub;
 		}	// GetStubFile()
 		public string GetValue( out int remaining, int queue, int checkid, string category, string field, int index )
 		{
@@ -470,7 +470,7 @@ namespace IxriZa
 						JobIndex = 0;
 						ActiveJob = (PrintJob)ActiveQueue.PrintJobs[0];
 						NeedOverflowPass = false;
-						rc = ProcessCheck1();
+						rc = ProcessCheck();
 					}
 					else
 					{

@@ -146,10 +146,10 @@ namespace IxriZa
 		
 		internal void CountLines()
 		{
-			ActiveJob.MaxLines = CountLines2(ActiveJob.CheckStub);
+			ActiveJob.MaxLines = CountTableLines(ActiveJob.CheckStub);
 			if (ActiveJob.OverflowStub != null)
 			{
-				int i = CountLines2(ActiveJob.OverflowStub);
+				int i = CountTableLines(ActiveJob.OverflowStub);
 				if (i > ActiveJob.MaxLines)
 				{
 					ActiveJob.MaxLines = i;
@@ -157,7 +157,7 @@ namespace IxriZa
 			}
 		}
 
-		internal int CountLines2(StubFile stubfile)
+		internal int CountTableLines(StubFile stubfile)
 		{
 			int NumLines = 0;
 
@@ -360,12 +360,12 @@ namespace IxriZa
 					// Would be faster if I didn't do GetLogFont call every time, but this is not a common occurrence
 					if (MicrFontWeight != 400)
 					{
-						LOGFONT penFont;
-						penFont = new LOGFONT();
-						font.ToLogFont(penFont);
-						penFont.lfWeight = MicrFontWeight;
+						LOGFONT logFont;
+						logFont = new LOGFONT();
+						font.ToLogFont(logFont);
+						logFont.lfWeight = MicrFontWeight;
 						font.Dispose();
-						font = Font.FromLogFont(penFont);
+						font = Font.FromLogFont(logFont);
 					}
 					for (int i=0; i<n; i++)
 					{
@@ -548,7 +548,7 @@ namespace IxriZa
 		{
 			try
 			{
-				int nFR;
+				int lastSpace;
 				float gHeight;
 				int adjust;
 				if (gText == "")
@@ -701,8 +701,8 @@ namespace IxriZa
 								tempText = tempText.Substring(0, tempText.Length - 1);
 								textSize = gPage.MeasureString(tempText, gFont);
 							}
-							nFR = tempText.LastIndexOf(' ');
-							if (nFR < 0)
+							lastSpace = tempText.LastIndexOf(' ');
+							if (lastSpace < 0)
 							{
 								String gDraw = gText.Substring(tempText.Length);
 								if (gField.FillChar != string.Empty && done == false)
@@ -717,14 +717,14 @@ namespace IxriZa
 							}
 							else
 							{
-								String gDraw = gText.Substring(nFR + 1);
+								String gDraw = gText.Substring(lastSpace + 1);
 								if (gField.FillChar != string.Empty && done == false)
 								{
 									gDraw = GenerateFillLine(gDraw, gField, gFont, gWidth);
 									done = true;
 								}
 								gDrawString(pos + 1, gDraw, gField, gFont);
-								gText = tempText.Substring(0, nFR);
+								gText = tempText.Substring(0, lastSpace);
 							}
 							textSize = gPage.MeasureString(gText, gFont);
 						}

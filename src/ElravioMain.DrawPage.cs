@@ -105,16 +105,16 @@ namespace IxriZa
                 {
                     for (i = 0; i < ActiveJob.Check.Categories.Count; i++)
                     {
-                        DataCategory demoCat = (DataCategory)ActiveJob.Check.Categories[i];
-                        if (demoCat.Name == "Logical Fields")
+                        DataCategory dataCat = (DataCategory)ActiveJob.Check.Categories[i];
+                        if (dataCat.Name == "Logical Fields")
                         {
-                            for (j = 0; j < demoCat.Fields.Count; j++)
+                            for (j = 0; j < dataCat.Fields.Count; j++)
                             {
-                                DataField demoFld = (DataField)demoCat.Fields[j];
+                                DataField dataFld = (DataField)dataCat.Fields[j];
                                 for (k = 0; k < ActiveJob.CurrentStub.SigLines.Count; k++)
                                 {
                                     StubLine stubSigLine = (StubLine)ActiveJob.CurrentStub.SigLines[k];
-                                    if (demoFld.Name == stubSigLine.Name && (string)demoFld.Values[demoFld.Values.Count - 1] == "1")
+                                    if (dataFld.Name == stubSigLine.Name && (string)dataFld.Values[dataFld.Values.Count - 1] == "1")
                                     {
                                         stubSigLine.Selected = true;
                                     }
@@ -122,9 +122,9 @@ namespace IxriZa
                                 for (k = 0; k < ActiveJob.CurrentStub.DynPics.Count; k++)
                                 {
                                     StubPicture stubDynPic = (StubPicture)ActiveJob.CurrentStub.DynPics[k];
-                                    if (demoFld.Name == stubDynPic.Name && (string)demoFld.Values[demoFld.Values.Count - 1] != "")
+                                    if (dataFld.Name == stubDynPic.Name && (string)dataFld.Values[dataFld.Values.Count - 1] != "")
                                     {
-                                        gDrawImage((string)demoFld.Values[demoFld.Values.Count - 1], stubDynPic.Left, stubDynPic.Top, stubDynPic.Width, stubDynPic.Height, stubDynPic.AspectRatio);
+                                        gDrawImage((string)dataFld.Values[dataFld.Values.Count - 1], stubDynPic.Left, stubDynPic.Top, stubDynPic.Width, stubDynPic.Height, stubDynPic.AspectRatio);
                                     }
 
                                 }
@@ -137,20 +137,20 @@ namespace IxriZa
 
                     for (i = 0; i < ActiveJob.Check.Categories.Count; i++)
                     {
-                        DataCategory demoCat = (DataCategory)ActiveJob.Check.Categories[i];
-                        if (demoCat.Name == "Logical Fields")
+                        DataCategory dataCat = (DataCategory)ActiveJob.Check.Categories[i];
+                        if (dataCat.Name == "Logical Fields")
                         {
-                            for (j = 0; j < demoCat.Fields.Count; j++)
+                            for (j = 0; j < dataCat.Fields.Count; j++)
                             {
-                                DataField demoFld = (DataField)demoCat.Fields[j];
-                                if (demoFld.Name == "EFT Logo")
+                                DataField dataFld = (DataField)dataCat.Fields[j];
+                                if (dataFld.Name == "EFT Logo")
                                 {
                                     for (k = 0; k < ActiveJob.CurrentStub.DynPics.Count; k++)
                                     {
                                         StubPicture stubDynPic = (StubPicture)ActiveJob.CurrentStub.DynPics[k];
-                                        if (demoFld.Name == stubDynPic.Name && (string)demoFld.Values[demoFld.Values.Count - 1] != "")
+                                        if (dataFld.Name == stubDynPic.Name && (string)dataFld.Values[dataFld.Values.Count - 1] != "")
                                         {
-                                            gDrawImage((string)demoFld.Values[demoFld.Values.Count - 1], stubDynPic.Left, stubDynPic.Top, stubDynPic.Width, stubDynPic.Height, stubDynPic.AspectRatio);
+                                            gDrawImage((string)dataFld.Values[dataFld.Values.Count - 1], stubDynPic.Left, stubDynPic.Top, stubDynPic.Width, stubDynPic.Height, stubDynPic.AspectRatio);
                                         }
                                     }
                                 }
@@ -161,25 +161,25 @@ namespace IxriZa
 
                 for (i = 0; i < ActiveJob.Check.Categories.Count; i++)
                 {
-                    DataCategory demoCat = (DataCategory)ActiveJob.Check.Categories[i];
-                    for (j = 0; j < demoCat.Fields.Count; j++)
+                    DataCategory dataCat = (DataCategory)ActiveJob.Check.Categories[i];
+                    for (j = 0; j < dataCat.Fields.Count; j++)
                     {
-                        DataField demoFld = (DataField)demoCat.Fields[j];
-                        if (demoFld.Name == "MICR")
+                        DataField dataFld = (DataField)dataCat.Fields[j];
+                        if (dataFld.Name == "MICR")
                         {
-                            if (demoFld.Values.Count > 1)
+                            if (dataFld.Values.Count > 1)
                             {
-                                Trace.WriteLineIf(TraceLevelSwitch.TraceWarning, "DrawPage (" + demoFld.Name + "): Multiple values (" + demoFld.Values.Count + ") specified for a single value field");
+                                Trace.WriteLineIf(TraceLevelSwitch.TraceWarning, "DrawPage (" + dataFld.Name + "): Multiple values (" + dataFld.Values.Count + ") specified for a single value field");
                             }
-                            MICRLine = (string)demoFld.Values[demoFld.Values.Count - 1];
+                            MICRLine = (string)dataFld.Values[dataFld.Values.Count - 1];
                         }
-                        else if (demoFld.Name == "MICR Amount")
+                        else if (dataFld.Name == "MICR Amount")
                         {
-                            if (demoFld.Values.Count > 1)
+                            if (dataFld.Values.Count > 1)
                             {
-                                Trace.WriteLineIf(TraceLevelSwitch.TraceWarning, "DrawPage (" + demoFld.Name + "): Multiple values (" + demoFld.Values.Count + ") specified for a single value field");
+                                Trace.WriteLineIf(TraceLevelSwitch.TraceWarning, "DrawPage (" + dataFld.Name + "): Multiple values (" + dataFld.Values.Count + ") specified for a single value field");
                             }
-                            MICRAmount = (string)demoFld.Values[demoFld.Values.Count - 1];
+                            MICRAmount = (string)dataFld.Values[dataFld.Values.Count - 1];
                             while (MICRAmount.Length < 13)
                             {
                                 MICRAmount = " " + MICRAmount;
@@ -193,14 +193,14 @@ namespace IxriZa
                                 for (m = 0; m < stubReg.Categories.Count; m++)
                                 {
                                     StubCategory stubCat = (StubCategory)stubReg.Categories[m];
-                                    if (demoCat.Name == stubCat.Name)
+                                    if (dataCat.Name == stubCat.Name)
                                     {
                                         for (n = 0; n < stubCat.Fields.Count; n++)
                                         {
                                             StubField stubFld = (StubField)stubCat.Fields[n];
-                                            if (demoFld.Name == stubFld.Name)
+                                            if (dataFld.Name == stubFld.Name)
                                             {
-                                                DrawField(demoFld, stubFld, stubCat.Name, stubReg.Name);
+                                                DrawField(dataFld, stubFld, stubCat.Name, stubReg.Name);
                                             }
                                         }
                                     }
@@ -304,17 +304,17 @@ namespace IxriZa
                 }
 
                 PageToTime = System.DateTime.Now;
-                TimeSpan TimeTake = PageToTime - PageFromTime;
+                TimeSpan timeTaken = PageToTime - PageFromTime;
 
                 if (bPreview)
                 {
                     if (ActiveJob.IsOverflow)
                     {
-                        PreviewWindow.lblTimer.Text = ActiveJob.OverflowPrinter + ", " + ActiveJob.OverflowBin;
+                        PreviewWindow.lblPrinter.Text = ActiveJob.OverflowPrinter + ", " + ActiveJob.OverflowBin;
                     }
                     else
                     {
-                        PreviewWindow.lblTimer.Text = ActiveJob.CheckPrinter + ", " + ActiveJob.CheckBin;
+                        PreviewWindow.lblPrinter.Text = ActiveJob.CheckPrinter + ", " + ActiveJob.CheckBin;
                     }
                 }
 
@@ -340,7 +340,7 @@ namespace IxriZa
                 }
                 else
                 {
-                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "====================================================================================== " + TimeTake.ToString());
+                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "====================================================================================== " + timeTaken.ToString());
                 }
             }
             catch (Exception e)

@@ -21,8 +21,8 @@ namespace IxriZa
             Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "GetGPConnection: " + dbName + ", " + dsnName + ", " + userName + ", password****, " + fileID);
 
             SqlConnection sqlConn;
-            object sqlSync;
-            if (GetGPConnection(dbName, dsnName, userName, password, out sqlConn, out sqlSync))
+            object gpConnObject;
+            if (GetGPConnection(dbName, dsnName, userName, password, out sqlConn, out gpConnObject))
             {
                 FileStream fileStream = null;
                 try
@@ -78,7 +78,7 @@ namespace IxriZa
                         fileStream.Close();
                 }
             }
-            CloseGPConnection(sqlSync);
+            CloseGPConnection(gpConnObject);
 
             return bResult;
         }
@@ -92,8 +92,8 @@ namespace IxriZa
             Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "GetGPConnection: " + dbName + ", " + dsnName + ", " + userName + ", password****, " + fileID);
 
             SqlConnection sqlConn;
-            object sqlSync;
-            if (GetGPConnection(dbName, dsnName, userName, password, out sqlConn, out sqlSync))
+            object gpConnObject;
+            if (GetGPConnection(dbName, dsnName, userName, password, out sqlConn, out gpConnObject))
             {
                 string sqlCommand = "SELECT SIGFILE FROM ME240454 WHERE FILEID=@fileID AND ID=@id";
                 Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, sqlCommand);
@@ -136,7 +136,7 @@ namespace IxriZa
                     }
                 }
             }
-            CloseGPConnection(sqlSync);
+            CloseGPConnection(gpConnObject);
 
             return bResult;
         }
@@ -150,15 +150,15 @@ namespace IxriZa
             Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "GetGPConnection: " + dbName + ", " + dsnName + ", " + userName + ", password****, " + fileID);
 
             SqlConnection sqlConn;
-            object sqlSync;
-            if (GetGPConnection(dbName, dsnName, userName, password, out sqlConn, out sqlSync))
+            object gpConnObject;
+            if (GetGPConnection(dbName, dsnName, userName, password, out sqlConn, out gpConnObject))
             {
                 if (InternalFileInArchive(sqlConn, fileID, id) == 1)
                 {
                     bResult = true;
                 }
             }
-            CloseGPConnection(sqlSync);
+            CloseGPConnection(gpConnObject);
 
             return bResult;
         }

@@ -13,7 +13,7 @@ namespace IxriZa {
 	public partial class ElravioMain : UserControl {
 
 		// #region Check printing 1
-		private bool ProcessCheck1() {
+		private bool ProcessCheck() {
 			//-----------------------------------------------------------
 			// Passes until the job queue is empty
 			//-----------------------------------------------------------
@@ -34,12 +34,12 @@ namespace IxriZa {
 						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PDFFile           : " + ActiveJob.CheckFileName);
 						PrinterSettings pset = new PrinterSettings();
 						pset.PrinterName = ActiveJob.CheckPrinter;
-						int PRINTERSOURCE_AUTOUNLOAD = 7;
+						int binRawKind = 7;
 						PaperSource pSource = FindBin(ActiveJob.CheckBin, pset.PaperSources);
-						if (pSource != null) { PRINTERSOURCE_AUTOUNLOAD = pSource.RawKind; }
+						if (pSource != null) { binRawKind = pSource.RawKind; }
 						PdfFilePrinter pfPrinter = new PdfFilePrinter(PDFPrintPath);
-						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PDFPrintCommand          : " + PDFPrintPath + " -printer \"" + ActiveJob.CheckPrinter + "\" -chgbin " + PRINTERSOURCE_AUTOUNLOAD + " \"" + ActiveJob.CheckFileName + "\"");
-						string result = pfPrinter.Print(ActiveJob.CheckFileName, ActiveJob.CheckPrinter, PRINTERSOURCE_AUTOUNLOAD);
+						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PDFPrintCommand          : " + PDFPrintPath + " -printer \"" + ActiveJob.CheckPrinter + "\" -chgbin " + binRawKind + " \"" + ActiveJob.CheckFileName + "\"");
+						string result = pfPrinter.Print(ActiveJob.CheckFileName, ActiveJob.CheckPrinter, binRawKind);
 						Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "Result           : " + result);
 						Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "================================================================================");
 					}
@@ -77,9 +77,9 @@ namespace IxriZa {
 					bPreview = false;
 					PrintDocument pd = null;
 					pd = new PrintDocument();
-					pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPage1);
-					pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettings1);
-					pd.BeginPrint += new PrintEventHandler(this.pd_BeginPrint1);
+					pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPageCheck);
+					pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettingsCheck);
+					pd.BeginPrint += new PrintEventHandler(this.pd_BeginPrintCheck);
 					pd.PrinterSettings.PrinterName = ActiveJob.CheckPrinter;
 					if (TraceLevelSwitch.TraceInfo) {
 						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "================================================================================");
@@ -182,7 +182,7 @@ namespace IxriZa {
 			if (NeedOverflowPass) {
 				this.JobIndex = 0;
 				ActiveJob = (PrintJob)ActiveQueue.PrintJobs[0];
-				return ProcessCheck2();
+				return ProcessOverflow();
 			}
 
 			return true;
@@ -190,7 +190,7 @@ namespace IxriZa {
 		// #endregion Check printing 1
 
 		// #region Check printing 2
-		private bool ProcessCheck2() {
+		private bool ProcessOverflow() {
 			//-----------------------------------------------------------
 			// Second Pass
 			//-----------------------------------------------------------
@@ -204,9 +204,9 @@ namespace IxriZa {
 						ActiveJob.OverflowStub = ActiveJob.CheckStub;
 					}
 					pd = new PrintDocument();
-					pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPage2);
-					pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettings2);
-					pd.BeginPrint += new PrintEventHandler(this.pd_BeginPrint2);
+					pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPageOverflow);
+					pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettingsOverflow);
+					pd.BeginPrint += new PrintEventHandler(this.pd_BeginPrintOverflow);
 					pd.PrinterSettings.PrinterName = ActiveJob.OverflowPrinter;
 					if (TraceLevelSwitch.TraceInfo) {
 						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "================================================================================");
@@ -281,13 +281,13 @@ namespace IxriZa {
 		// #endregion
 
 		// #region Print handlers
-		private void pd_BeginPrint1(object sender, PrintEventArgs e) {
+		private void pd_BeginPrintCheck(object sender, PrintEventArgs e) {
 			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint1: " + ActiveJob.CheckId);
 			SetPageSettings(((PrintDocument)sender).DefaultPageSettings, ActiveJob.CheckPaperSize, ActiveJob.CheckSource);
 			ActiveJob.IsOverflow = false;
 		}
 
-		private void pd_QueryPageSettings1(object sender, QueryPageSettingsEventArgs e) {
+		private void pd_QueryPageSettingsCheck(object sender, QueryPageSettingsEventArgs e) {
 			if (ActiveJob.IsOverflow) {
 				SetPageSettings(e.PageSettings, ActiveJob.OverflowPaperSize, ActiveJob.OverflowSource);
 			} else {
@@ -295,7 +295,7 @@ namespace IxriZa {
 			}
 		}
 
-		private void pd_PrintPage1(object sender, PrintPageEventArgs e) {
+		private void pd_PrintPageCheck(object sender, PrintPageEventArgs e) {
 			SetPageGraphics(e.Graphics);
 			DrawPage(ActiveJob.IsOverflow);
 			e.HasMorePages = false;
@@ -311,18 +311,18 @@ namespace IxriZa {
 			GetNextJobInQueue();
 		}
 
-		private void pd_BeginPrint2(object sender, PrintEventArgs e) {
+		private void pd_BeginPrintOverflow(object sender, PrintEventArgs e) {
 			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint2: " + ActiveJob.CheckId);
 			SetPageSettings(((PrintDocument)sender).DefaultPageSettings, ActiveJob.OverflowPaperSize, ActiveJob.OverflowSource);
 			ActiveJob.StartingIndex = ActiveJob.CheckStub.OverflowSize;
 			ActiveJob.IsOverflow = true;
 		}
 
-		private void pd_QueryPageSettings2(object sender, QueryPageSettingsEventArgs e) {
+		private void pd_QueryPageSettingsOverflow(object sender, QueryPageSettingsEventArgs e) {
 			SetPageSettings(e.PageSettings, ActiveJob.OverflowPaperSize, ActiveJob.OverflowSource);
 		}
 
-		private void pd_PrintPage2(object sender, PrintPageEventArgs e) {
+		private void pd_PrintPageOverflow(object sender, PrintPageEventArgs e) {
 			SetPageGraphics(e.Graphics);
 			DrawPage(true);
 			e.HasMorePages = ActiveJob.NeedsOverflow;

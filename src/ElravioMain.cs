@@ -192,7 +192,7 @@ namespace IxriZa
 
 			pdBin.PrinterSettings.PrinterName = "";
 
-			initializeProperies();
+			InitializeProperties();
 
             string sVer = string.Empty;
             string[] fields = System.Reflection.Assembly.GetCallingAssembly().FullName.Split(new char[] { ',' });
@@ -213,7 +213,7 @@ namespace IxriZa
             return (Instance);
         }
 
-        private void initializeProperies()
+        private void InitializeProperties()
         {
             properties.Add("PreviewWindowPositionX", "-1");
             properties.Add("PreviewWindowPositionY", "-1");

@@ -60,7 +60,7 @@ namespace IxriZa
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.bnClose = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator5 = new System.Windows.Forms.ToolStripSeparator();
-            this.lblTimer = new System.Windows.Forms.ToolStripLabel();
+            this.lblPrinter = new System.Windows.Forms.ToolStripLabel();
             this.contextMenuStrip1.SuspendLayout();
             this.toolStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -194,7 +194,7 @@ namespace IxriZa
             this.toolStripSeparator2,
             this.bnClose,
             this.toolStripSeparator5,
-            this.lblTimer});
+            this.lblPrinter});
             this.toolStrip1.Location = new System.Drawing.Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
             this.toolStrip1.Size = new System.Drawing.Size(802, 25);
@@ -343,10 +343,10 @@ namespace IxriZa
             this.toolStripSeparator5.Name = "toolStripSeparator5";
             this.toolStripSeparator5.Size = new System.Drawing.Size(6, 25);
             // 
-            // lblTimer
+            // lblPrinter
             // 
-            this.lblTimer.Name = "lblTimer";
-            this.lblTimer.Size = new System.Drawing.Size(0, 22);
+            this.lblPrinter.Name = "lblPrinter";
+            this.lblPrinter.Size = new System.Drawing.Size(0, 22);
             // 
             // ElravioPreview
             // 
@@ -404,7 +404,7 @@ namespace IxriZa
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
         private System.Windows.Forms.ToolStripLabel lblPages;
         private System.Windows.Forms.ToolStripTextBox txtPage;
-        internal System.Windows.Forms.ToolStripLabel lblTimer;
+        internal System.Windows.Forms.ToolStripLabel lblPrinter;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;
     }
 }

@@ -229,7 +229,7 @@ namespace IxriZa
 
                         if (Bits.Length == 2)
                         {
-                            string[] temp1 = AddtoStringArrayCfg2(Bits, 2, 4);
+                            string[] temp1 = AppendToStringArray(Bits, 2, 4);
                             Bits = temp1;
                         }
 
@@ -714,7 +714,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 13 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 13, 14);
+                string[] temp1 = InsertIntoStringArray(Bits, 13, 14);
                 Bits = temp1;
             }
 
@@ -825,7 +825,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain X, Y offset (bug 10843)
             if (Bits.Length == 9)
             {
-                string[] temp1 = AddtoStringArrayCfg2(Bits, 9, 11);
+                string[] temp1 = AppendToStringArray(Bits, 9, 11);
                 Bits = temp1;
             }
 
@@ -846,7 +846,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 14, 15);
+                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
                 Bits = temp1;
             }
             if (CheckBits(14, "Single Text") == true)
@@ -860,12 +860,12 @@ namespace IxriZa
         {
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 14, 17);
+                string[] temp1 = InsertIntoStringArray(Bits, 14, 17);
                 Bits = temp1;
             }
             else if (Bits.Length == 16)
             {
-                string[] temp1 = AddtoStringArrayCfg2(Bits, 16, 17);
+                string[] temp1 = AppendToStringArray(Bits, 16, 17);
                 Bits = temp1;
             }
 
@@ -884,7 +884,7 @@ namespace IxriZa
         {
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false) {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 14, 15);
+                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
                 Bits = temp1;
             }
             
@@ -901,7 +901,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 14, 15);
+                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
                 Bits = temp1;
             }
             
@@ -918,7 +918,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 14, 15);
+                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
                 Bits = temp1;
             }
 
@@ -934,7 +934,7 @@ namespace IxriZa
 
             if (Bits.Length == 16)
             {
-                string[] temp1 = AddtoStringArrayCfg2(Bits, 16, 17);
+                string[] temp1 = AppendToStringArray(Bits, 16, 17);
                 Bits = temp1;
             }
 
@@ -954,13 +954,13 @@ namespace IxriZa
         {
             // Fix for old stub which doesnt contain "blockcount"
             if (Bits.Length == 15 && IsNumeric(Bits[9]) == false) {
-                string[] temp1 = AddtoStringArrayCfg1(Bits, 15, 18);
+                string[] temp1 = InsertIntoStringArray(Bits, 15, 18);
                 Bits = temp1;
             }
             // Fix for old stub which doesnt contain X & Y offset
             else if (Bits.Length == 17)
             {
-                string[] temp1 = AddtoStringArrayCfg2(Bits, 17, 18);
+                string[] temp1 = AppendToStringArray(Bits, 17, 18);
                 Bits = temp1;
             }
 
@@ -989,7 +989,7 @@ namespace IxriZa
         }
 
         // Add value at given array element and shift it up
-        private string[] AddtoStringArrayCfg1(string[] copyArray, int currentArraySize, int newArraySize)
+        private string[] InsertIntoStringArray(string[] copyArray, int currentArraySize, int newArraySize)
         {
             string[] newArray = new string[newArraySize];           // Create a new string array
 
@@ -1006,7 +1006,7 @@ namespace IxriZa
 
 
         // add value at the end of the array
-        private string[] AddtoStringArrayCfg2(string[] copyArray, int currentArraySize, int newArraySize)
+        private string[] AppendToStringArray(string[] copyArray, int currentArraySize, int newArraySize)
         {
             string[] newArray = new string[newArraySize];           // Create a new string array
 

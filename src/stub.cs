@@ -339,12 +339,12 @@ namespace IxriZa
 
 			string fName = GetAttr(xAtt, "FontName");
 			string fsi = GetAttr(xAtt, "FontSize");
-			string fs8 = GetAttr(xAtt, "FontStyle");
+			string fStyle = GetAttr(xAtt, "FontStyle");
 
 			if (fName != "" && fsi != "")
 			{
 				float fsize = ElravioMain.FloatParse(fsi, 8);
-				text.fStyle = ParseFontStyle(fs8);
+				text.fStyle = ParseFontStyle(fStyle);
 				text.fName = fName;
 				text.fSize = fsize;
 			}

@@ -155,7 +155,7 @@ public class PrintTests : EngineTest
 		preview.Refresh();
 		Application.DoEvents();
 		Assert.Equal("2 Pages", tools["lblPages"].Text);
-		Assert.Equal("Cheque, ", tools["lblTimer"].Text);
+		Assert.Equal("Cheque, ", tools["lblPrinter"].Text);
 		Assert.True(tools["bnPrint"].Visible);
 
 		Assert.True(Engine.PreviewClose());
