@@ -1,4 +1,3 @@
-#pragma warning disable 1574
 using System;
 using System.Collections;
 using System.Windows.Forms;
@@ -343,7 +342,7 @@ namespace IxriZa
 				StubFile S = (StubFile)Stubs[i];
 				if( S.Name == stubName )
 				{
-					// refresh stub file if cjanged since last read
+					// refresh stub file if changed since last read
 					DateTime TS = File.GetLastWriteTime( stubName );
 					if( S.TimeStamp == TS )
 					{

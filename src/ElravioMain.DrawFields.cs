@@ -80,7 +80,7 @@ namespace IxriZa
 								DrawNumeric(i - j, d, datafld, stubfld);
 								break;
 							default:
-								gDrawString(i - j, (string)datafld.Values[i], (StubText) stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
+								gDrawString(i - j, (string)datafld.Values[i], stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
 								break;
 						}
 						if (stubfld.IsTable == true)
@@ -131,7 +131,7 @@ namespace IxriZa
 							DrawAmount(0, stotal, datafld, stubfld);
 							break;
 						default:
-							gDrawString(0, (string)datafld.Values[datafld.Values.Count - 1], (StubText) stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
+							gDrawString(0, (string)datafld.Values[datafld.Values.Count - 1], stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
 							break;
 					}
 				}
@@ -313,7 +313,7 @@ namespace IxriZa
 					else
 						samt = samt + space + symbol;
 				}
-				gDrawString(index,samt, (StubText) stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
+				gDrawString(index,samt, stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
 			}
 			catch (Exception e)
 			{
@@ -331,7 +331,7 @@ namespace IxriZa
 					if (famt == 0)
 						return;
 				}
-				gDrawString(index, famt.ToString("F"), (StubText) stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
+				gDrawString(index, famt.ToString("F"), stubfld, stubfld.fName, stubfld.fSize, stubfld.fStyle);
 			}
 			catch (Exception e)
 			{
@@ -360,8 +360,7 @@ namespace IxriZa
 					// Would be faster if I didn't do GetLogFont call every time, but this is not a common occurrence
 					if (MicrFontWeight != 400)
 					{
-						LOGFONT logFont;
-						logFont = new LOGFONT();
+						LOGFONT logFont = new LOGFONT();
 						font.ToLogFont(logFont);
 						logFont.lfWeight = MicrFontWeight;
 						font.Dispose();
@@ -426,7 +425,7 @@ namespace IxriZa
 					gFont = GetFont(gFontName,gSize*fZoom,gStyle);
 				}
 				else
-					gFont = GetFont(gFontName,gSize*1,gStyle);
+					gFont = GetFont(gFontName,gSize,gStyle);
 				float gWidth;
 				if (bPreview == true)
 				{
@@ -576,7 +575,7 @@ namespace IxriZa
 							else
 							{
 								adj = (gField.Region.MaxFontHeight - gFont.GetHeight()) / 2;
-								gTop = (pos * gField.Region.MaxFontHeight + (float) adj);
+								gTop = (pos * gField.Region.MaxFontHeight + adj);
 							}
 						}
 						else 
@@ -589,7 +588,7 @@ namespace IxriZa
 							else
 							{
 								adj = (gField.Region.MaxFontHeight - gFont.GetHeight()) / 2;
-								gTop = (gField.Height + (float) adj);
+								gTop = (gField.Height + adj);
 							}
 						}
 					}
@@ -608,7 +607,7 @@ namespace IxriZa
 						if (gField.Region != null)
 						{
 							if (pos >= 0)
-								gTop = (float) (pos * gFont.GetHeight());
+								gTop = pos * gFont.GetHeight();
 							else if (bPreview == true)
 								gTop = gField.Height * fZoom;
 							else
@@ -616,7 +615,7 @@ namespace IxriZa
 						}
 						else if (pos > 0)
 						{
-							gTop = (float) (pos * gFont.GetHeight());
+							gTop = pos * gFont.GetHeight();
 						}
 					}
 				}
@@ -869,8 +868,7 @@ namespace IxriZa
 
 			if (gField.FillChar != string.Empty)
 			{
-				string fillLine;
-				fillLine = CalculateFillCharacter(text, gField.FillChar, fldwidth, gFont);
+				string fillLine = CalculateFillCharacter(text, gField.FillChar, fldwidth, gFont);
 				if (gField.PadAlign == "Left")
 					gDraw = fillLine + text;
 				else

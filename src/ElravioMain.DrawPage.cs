@@ -2,11 +2,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using System.IO.Ports;
 using System.Drawing.Text;
 using System.Drawing.Imaging;
 using System.Diagnostics;
-using System.Resources;
 
 namespace IxriZa
 {
@@ -81,7 +79,7 @@ namespace IxriZa
 
                 if (ActiveJob.IsCopy || IsOverflow)
                 {
-                    if (Convert.ToInt32(VoidFontColor.A) == 255)
+                    if (VoidFontColor.A == 255)
                     {
                         Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Copy/Overflow");
                         DrawVoid();
@@ -321,7 +319,7 @@ namespace IxriZa
                 if (ActiveJob.IsCopy || IsOverflow)
                 {
 
-                    if (Convert.ToInt32(VoidFontColor.A) != 255)
+                    if (VoidFontColor.A != 255)
                     {
                         Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Copy/Overflow");
                         DrawVoid();
@@ -425,7 +423,7 @@ namespace IxriZa
                         }
                         else
                         {
-                            r = new RectangleF(ThisRegion.Left - AdjustX, ThisRegion.Top - AdjustY, (float)ThisRegion.Width, (float)ThisRegion.Height);
+                            r = new RectangleF(ThisRegion.Left - AdjustX, ThisRegion.Top - AdjustY, ThisRegion.Width, ThisRegion.Height);
                         }
                         gPage.SetClip(r);
                         if (bPreview)
@@ -451,9 +449,8 @@ namespace IxriZa
             {
                 return;
             }
-            HatchStyle HatchMarks = HatchStyle.Cross;
             Color HatchColor = Color.FromArgb(255, HashColor, HashColor, HashColor);
-            HatchBrush b = new HatchBrush(HatchMarks, HatchColor, Color.White);
+            HatchBrush b = new HatchBrush(HatchStyle.Cross, HatchColor, Color.White);
 
             Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "DrawGrid: " + ActiveJob.VoidString);
             for (int i = 0; i < ActiveJob.CurrentStub.Regions.Count; i++)
@@ -468,7 +465,7 @@ namespace IxriZa
                     }
                     else
                     {
-                        r = new RectangleF(ThisRegion.Left - AdjustX, ThisRegion.Top - AdjustY, (float)ThisRegion.Width, (float)ThisRegion.Height);
+                        r = new RectangleF(ThisRegion.Left - AdjustX, ThisRegion.Top - AdjustY, ThisRegion.Width, ThisRegion.Height);
                     }
                     gPage.SetClip(r);
                     gPage.FillRectangle(b, r);

@@ -69,8 +69,7 @@ namespace IxriZa
                 }
                 catch (Exception err)
                 {
-                    string ext = "GetFile: " + err.Message;
-                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ext);
+                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< GetFile: " + err.Message);
                 }
                 finally
                 {
@@ -124,8 +123,7 @@ namespace IxriZa
                 }
                 catch (Exception err)
                 {
-                    string ext = "GetFile: " + err.Message;
-                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ext);
+                    Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< GetFile: " + err.Message);
                 }
                 finally
                 {
@@ -177,8 +175,7 @@ namespace IxriZa
             }
             catch (Exception err)
             {
-                string ext = "FileInArchive: " + err.Message;
-                Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ext);
+                Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< FileInArchive: " + err.Message);
                 return -1;
             }
 
@@ -668,8 +665,7 @@ namespace IxriZa
                 ActiveQueue = AddQueue(queue);
 
                 // prepare the document (to calculate lines, etc)
-                bool prepare = PrepareCheck();
-                if (!prepare)
+                if (!PrepareCheck())
                     return false;
                 
                 // add it
@@ -759,8 +755,7 @@ namespace IxriZa
                 ActiveQueue = AddQueue(queue);
 
                 // prepare the document (to calculate lines, etc)
-                bool prepare = PrepareCheck();
-                if (!prepare)
+                if (!PrepareCheck())
                     return false;
 
                 // add it
@@ -839,8 +834,7 @@ namespace IxriZa
                     ActiveQueue = AddQueue(queue);
 
                     // prepare the document (to calculate lines, etc)
-                    bool prepare = PrepareCheck();
-                    if (!prepare)
+                    if (!PrepareCheck())
                         return false;
 
                     // add it
@@ -928,8 +922,7 @@ namespace IxriZa
                 ActiveQueue = AddQueue(queue);
 
                 // prepare the document (to calculate lines, etc)
-                bool prepare = PrepareCheck();
-                if (!prepare)
+                if (!PrepareCheck())
                     return false;
                 
                 // add it

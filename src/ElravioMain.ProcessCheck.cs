@@ -12,7 +12,6 @@ using PXCComLib;
 namespace IxriZa {
 	public partial class ElravioMain : UserControl {
 
-		// #region Check printing 1
 		private bool ProcessCheck() {
 			//-----------------------------------------------------------
 			// Passes until the job queue is empty
@@ -34,7 +33,7 @@ namespace IxriZa {
 						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "PDFFile           : " + ActiveJob.CheckFileName);
 						PrinterSettings pset = new PrinterSettings();
 						pset.PrinterName = ActiveJob.CheckPrinter;
-						int binRawKind = 7;
+						int binRawKind = (int)PaperSourceKind.AutomaticFeed;
 						PaperSource pSource = FindBin(ActiveJob.CheckBin, pset.PaperSources);
 						if (pSource != null) { binRawKind = pSource.RawKind; }
 						PdfFilePrinter pfPrinter = new PdfFilePrinter(PDFPrintPath);
@@ -75,8 +74,7 @@ namespace IxriZa {
 
 					ActiveJob.StartingIndex = 0;
 					bPreview = false;
-					PrintDocument pd = null;
-					pd = new PrintDocument();
+					PrintDocument pd = new PrintDocument();
 					pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPageCheck);
 					pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettingsCheck);
 					pd.BeginPrint += new PrintEventHandler(this.pd_BeginPrintCheck);
@@ -110,8 +108,7 @@ namespace IxriZa {
 						}
 					}
 					if (TraceLevelSwitch.TraceVerbose) {
-						int i = 0;
-						for (; i < pd.PrinterSettings.PaperSizes.Count; i++) {
+						for (int i = 0; i < pd.PrinterSettings.PaperSizes.Count; i++) {
 							Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "PaperSize: " + pd.PrinterSettings.PaperSizes[i]);
 						}
 					}
@@ -125,14 +122,12 @@ namespace IxriZa {
 						Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Overflow PaperSize: " + ActiveJob.OverflowPaperSize);
 					}
 					if (TraceLevelSwitch.TraceVerbose) {
-						int i = 0;
-						for (; i < pd.PrinterSettings.PrinterResolutions.Count; i++) {
+						for (int i = 0; i < pd.PrinterSettings.PrinterResolutions.Count; i++) {
 							Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "PrinterResolution: " + pd.PrinterSettings.PrinterResolutions[i]);
 						}
 					}
 					if (TraceLevelSwitch.TraceVerbose) {
-						int i = 0;
-						for (; i < pd.PrinterSettings.PaperSources.Count; i++) {
+						for (int i = 0; i < pd.PrinterSettings.PaperSources.Count; i++) {
 							PaperSource ps = pd.PrinterSettings.PaperSources[i];
 							Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "PaperSource: " + ps.SourceName + ", " + ps.RawKind + ", " + ps.Kind);
 						}
@@ -187,9 +182,7 @@ namespace IxriZa {
 
 			return true;
 		}
-		// #endregion Check printing 1
 
-		// #region Check printing 2
 		private bool ProcessOverflow() {
 			//-----------------------------------------------------------
 			// Second Pass
@@ -199,11 +192,10 @@ namespace IxriZa {
 					GetNextJobInQueue();
 					ActiveJob = NextJob;
 				} else {
-					PrintDocument pd = null;
 					if (ActiveJob.OverflowStub == null) {
 						ActiveJob.OverflowStub = ActiveJob.CheckStub;
 					}
-					pd = new PrintDocument();
+					PrintDocument pd = new PrintDocument();
 					pd.PrintPage += new PrintPageEventHandler(this.pd_PrintPageOverflow);
 					pd.QueryPageSettings += new QueryPageSettingsEventHandler(this.pd_QueryPageSettingsOverflow);
 					pd.BeginPrint += new PrintEventHandler(this.pd_BeginPrintOverflow);
@@ -237,22 +229,19 @@ namespace IxriZa {
 						}
 					}
 					if (TraceLevelSwitch.TraceVerbose) {
-						int i = 0;
-						for (; i < pd.PrinterSettings.PaperSizes.Count; i++) {
+						for (int i = 0; i < pd.PrinterSettings.PaperSizes.Count; i++) {
 							Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "PaperSize: " + pd.PrinterSettings.PaperSizes[i]);
 						}
 					}
 					ActiveJob.OverflowPaperSize = FindSize(ActiveJob.OverflowStub, pd.PrinterSettings.PaperSizes);
 					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Overflow PaperSize: " + ActiveJob.OverflowPaperSize);
 					if (TraceLevelSwitch.TraceVerbose) {
-						int i = 0;
-						for (; i < pd.PrinterSettings.PrinterResolutions.Count; i++) {
+						for (int i = 0; i < pd.PrinterSettings.PrinterResolutions.Count; i++) {
 							Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "PrinterResolution: " + pd.PrinterSettings.PrinterResolutions[i]);
 						}
 					}
 					if (TraceLevelSwitch.TraceVerbose) {
-						int i = 0;
-						for (; i < pd.PrinterSettings.PaperSources.Count; i++) {
+						for (int i = 0; i < pd.PrinterSettings.PaperSources.Count; i++) {
 							PaperSource ps = pd.PrinterSettings.PaperSources[i];
 							Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "PaperSource: " + ps.SourceName + ", " + ps.RawKind + ", " + ps.Kind);
 						}
@@ -278,9 +267,7 @@ namespace IxriZa {
 			}
 			return true;
 		}
-		// #endregion
 
-		// #region Print handlers
 		private void pd_BeginPrintCheck(object sender, PrintEventArgs e) {
 			Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "BeginPrint1: " + ActiveJob.CheckId);
 			SetPageSettings(((PrintDocument)sender).DefaultPageSettings, ActiveJob.CheckPaperSize, ActiveJob.CheckSource);
@@ -380,9 +367,7 @@ namespace IxriZa {
 			bPreview = true;
 			DrawPage(ActiveJob.IsOverflow);
 		}
-		// #endregion Print handlers
 
-		// #region PDF printer
 		private void OpenPDF(string fileName) {
 			Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "OpenPDF: " + fileName);
 			if (MainCpx == null) {
@@ -408,9 +393,7 @@ namespace IxriZa {
 			}
 			PDFFinished = true;
 		}
-		// #endregion PDF printer
 
-		// #region SendCategory
 		public bool SendCategory(string category) {
 			try {
 				Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "SendCategory: " + category);
@@ -442,9 +425,7 @@ namespace IxriZa {
 				return false;
 			}
 		}
-		// #endregion SendCategory
 
-		// #region public bool SendField(string field)
 		public bool SendField(string field) {
 			try {
 				Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "SendField: " + field);
@@ -477,9 +458,7 @@ namespace IxriZa {
 				return false;
 			}
 		}
-		// #endregion public bool SendField(string field)
 
-		// #region SendValue
 		public bool SendValue(string value) {
 			try {
 				Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "SendValue: " + value);
@@ -497,9 +476,7 @@ namespace IxriZa {
 				return false;
 			}
 		}
-		// #endregion SendValue
 
-		// #region SendFieldValue
 		public bool SendFieldValue(string field, string value) {
 			try {
 				Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "SendFieldValue: " + field + ", " + value);
@@ -544,9 +521,7 @@ namespace IxriZa {
 				return false;
 			}
 		}
-		// #endregion SendFieldValue
 
-		// #region public bool SendDateValue(string month, string day, string year)
 		public bool SendDateValue(string month, string day, string year) {
 			try {
 				Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "SendDateValue: " + month + "/" + day + "/" + year);
@@ -576,9 +551,7 @@ namespace IxriZa {
 				return false;
 			}
 		}
-		// #endregion public bool SendDateValue(string month, string day, string year)
 
-		// #region public bool SendFieldDateValue(string field, string month, string day, string year)
 		public bool SendFieldDateValue(string field, string month, string day, string year) {
 			try {
 				Trace.WriteLineIf(TraceLevelSwitch.TraceVerbose, "SendFieldDateValue: " + field + ", " + month + "/" + day + "/" + year);
@@ -629,7 +602,6 @@ namespace IxriZa {
 				return false;
 			}
 		}
-		// #endregion public bool SendFieldDateValue(string field, string month, string day, string year)
 	}
 
 }

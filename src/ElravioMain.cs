@@ -347,8 +347,8 @@ namespace IxriZa
 				float AdjX = FloatParse(PrntX, 0);
 				float AdjY = FloatParse(PrntY, 0);
 
-				AdjustX = (float)27.0 + AdjX;
-				AdjustY = (float)19.0 + AdjY;
+				AdjustX = 27.0F + AdjX;
+				AdjustY = 19.0F + AdjY;
 
 				Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, "Print Adjust:   " + AdjX + ", " + AdjY);
 
@@ -479,12 +479,12 @@ namespace IxriZa
 				{
 					case "PrintX":
 						float PrntX = FloatParse(Value, 0);
-						AdjustX = (float)27.0 + PrntX;
+						AdjustX = 27.0F + PrntX;
 						break;
 
 					case "PrintY":
 						float PrntY = FloatParse(Value, 0);
-						AdjustY = (float)19.0 + PrntY;
+						AdjustY = 19.0F + PrntY;
 						break;
 
 					case "MICRX":
@@ -628,8 +628,7 @@ namespace IxriZa
 				}
 				catch (Exception err)
 				{
-					string ErrorStr = "GetFileInfo: " + err.Message;
-					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ErrorStr);
+					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< GetFileInfo: " + err.Message);
 					return (false);
 				}
 			}
@@ -713,8 +712,7 @@ namespace IxriZa
 				}
 				catch (Exception err)
 				{
-					string ErrorStr = "LoadAssembly: " + err.Message;
-					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ErrorStr);
+					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< LoadAssembly: " + err.Message);
 				}
 			}
 
@@ -726,8 +724,7 @@ namespace IxriZa
 				}
 				catch (Exception err)
 				{
-					string ErrorStr = "LoadAssembly: " + err.Message;
-					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ErrorStr);
+					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< LoadAssembly: " + err.Message);
 					return (false);
 				}
 			}
@@ -740,8 +737,7 @@ namespace IxriZa
 			}
 			catch (Exception err)
 			{
-				string ErrorStr = "LoadAssembly: " + err.Message;
-				Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ErrorStr);
+				Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< LoadAssembly: " + err.Message);
 				return (false);
 			}
 
@@ -780,8 +776,7 @@ namespace IxriZa
                 }
                 catch (Exception err)
 				{
-					string ErrorStr = "GetGPConnection: " + err.Message;
-					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< " + ErrorStr);
+					Trace.WriteLineIf(TraceLevelSwitch.TraceInfo, ">>>ERROR<<< GetGPConnection: " + err.Message);
 				}
 			}
 

@@ -161,11 +161,11 @@ namespace IxriZa
                         }
 
                         // logical position of mouse (before zoom)
-                        float oldXpos = (float)oldP.X;
+                        float oldXpos = oldP.X;
                         if (hScrollBar1.Value > 0)
                             oldXpos += hScrollBar1.Value;
                         oldXpos /= oldZoom;
-                        float oldYpos = (float)oldP.Y;
+                        float oldYpos = oldP.Y;
                         if (vScrollBar1.Value > 0)
                             oldYpos += vScrollBar1.Value;
                         oldYpos /= oldZoom;
@@ -211,15 +211,14 @@ namespace IxriZa
             float fy = sf.Height;
             float fx = sf.Width;
 
-            iPageHeight = (int)((float)fy * ElravioMain.fZoom);
-            iPageWidth = (int)((float)fx * ElravioMain.fZoom);
+            iPageHeight = (int)(fy * ElravioMain.fZoom);
+            iPageWidth = (int)(fx * ElravioMain.fZoom);
 
             vScrollBar1.Enabled = iPageHeight > Preview1.ClientSize.Height;
             hScrollBar1.Enabled = iPageWidth > Preview1.ClientSize.Width;
 
             vScrollBar1.Minimum = 0;
-            int iSmallChange = Preview1.ClientSize.Height / 20;
-            vScrollBar1.SmallChange = iSmallChange;
+            vScrollBar1.SmallChange = Preview1.ClientSize.Height / 20;
 
             if (iPageHeight < Preview1.ClientSize.Height)
                 vScrollBar1.LargeChange = iPageHeight;
@@ -229,8 +228,7 @@ namespace IxriZa
             vScrollBar1.Maximum = iPageHeight;
 
             hScrollBar1.Minimum = 0;
-            iSmallChange = Preview1.ClientSize.Width / 20;
-            hScrollBar1.SmallChange = iSmallChange;
+            hScrollBar1.SmallChange = Preview1.ClientSize.Width / 20;
             hScrollBar1.LargeChange = Preview1.ClientSize.Width;
 
             if (iPageWidth < Preview1.ClientSize.Width)
@@ -427,7 +425,6 @@ namespace IxriZa
         private void bnFirstPage_Click(object sender, EventArgs e)
         {
             PageIndex = 0;
-            txtPage.Text = (PageIndex).ToString();
             txtPage.Text = (PageIndex + 1).ToString();
             Preview1.Invalidate();
             SetButtons();

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using System.Security.Permissions;
 using System.IO;
 using System.Diagnostics;
 
@@ -42,7 +41,6 @@ namespace IxriZa
             if (File.Exists(fileName))
             {
                 Process p = new Process();
-                p = new Process();
                 p.StartInfo.FileName = this.PdfPrintFullPath;
                 p.StartInfo.Arguments = "-printer \"" + EscapeArgument(printerName) + "\" " + " -chgbin " + trayNo.ToString() + " \"" + EscapeArgument(fileName) + "\"";
                 p.StartInfo.WorkingDirectory = System.IO.Path.GetDirectoryName(PdfPrintFullPath);

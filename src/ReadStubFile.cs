@@ -42,11 +42,11 @@ namespace IxriZa
 
                 xStubFile = new XmlDocument();
 
-                int lastSlash = FileName.LastIndexOf(".");                // get the xtenstion (after the last dot in the file) 
+                int lastSlash = FileName.LastIndexOf(".");                // get the extension (after the last dot in the file) 
                 string fileExtension = FileName.Substring(lastSlash + 1); // note it might have a path because of "save as"
                 fileExtension = fileExtension.ToLower();
                 bool ret;
-                if ((fileExtension == "stb"))                            // it is an old type stub, translate to xd
+                if ((fileExtension == "stb"))                            // it is an old type stub, translate to xml
                 {
                     xRoot = xStubFile.CreateNode(XmlNodeType.Element, "StubFile", "");
 
@@ -63,7 +63,7 @@ namespace IxriZa
                         return false;
                     }
                 }
-                else if (fileExtension == "stbx")                       // it is a stub xd
+                else if (fileExtension == "stbx")                       // it is a stub xml
                 {
                     ret = ReadXML(FileName);
                     if (ret == false)
@@ -229,8 +229,7 @@ namespace IxriZa
 
                         if (Bits.Length == 2)
                         {
-                            string[] temp1 = AppendToStringArray(Bits, 2, 4);
-                            Bits = temp1;
+                            Bits = AppendToStringArray(Bits, 2, 4);
                         }
 
                         // Write compatibility attribute
@@ -309,11 +308,11 @@ namespace IxriZa
                                     break;
 
                                 case "256":  // These are the Multi-Line Text fields - CHECK ONLY fields
-                                    ParseMultiText();           // parse info on Multine text source field
+                                    ParseMultiText();           // parse info on Multi-line text source field
                                     break;
 
                                 case "257":  // These are the Multi-Line Reverse Text fields - CHECK ONLY fields
-                                    ParseMultiTextReverse();    // parse info on Mutline reverse text source field
+                                    ParseMultiTextReverse();    // parse info on Multi-line reverse text source field
                                     break;
 
                                 case "512":  // These are the Multi-Line Numeric fields - CHECK ONLY fields
@@ -333,11 +332,11 @@ namespace IxriZa
                                     break;
 
                                 case "4096":  // These are the Multi-Line Currency Text fields - CHECK ONLY fields
-                                    ParseMultiCurrency();       // parse info on Multine currency source field
+                                    ParseMultiCurrency();       // parse info on Multi-line currency source field
                                     break;
 
                                 case "8192":  // These are the Multi-Line Date Text fields - CHECK ONLY fields
-                                    ParseMultiDate();           // parse info on Mutline date source field
+                                    ParseMultiDate();           // parse info on Multi-line date source field
                                     break;
 
                                 case "16384":  // These are the Variable Single Line SIGNATURE field - VisTRx fields
@@ -714,8 +713,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 13 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = InsertIntoStringArray(Bits, 13, 14);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 13, 14);
             }
 
             if (CheckBits(13, "Label") == true)
@@ -825,8 +823,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain X, Y offset (bug 10843)
             if (Bits.Length == 9)
             {
-                string[] temp1 = AppendToStringArray(Bits, 9, 11);
-                Bits = temp1;
+                Bits = AppendToStringArray(Bits, 9, 11);
             }
 
             if (CheckBits(10, "MICR Line") == true)
@@ -846,8 +843,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 14, 15);
             }
             if (CheckBits(14, "Single Text") == true)
             {
@@ -860,13 +856,11 @@ namespace IxriZa
         {
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = InsertIntoStringArray(Bits, 14, 17);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 14, 17);
             }
             else if (Bits.Length == 16)
             {
-                string[] temp1 = AppendToStringArray(Bits, 16, 17);
-                Bits = temp1;
+                Bits = AppendToStringArray(Bits, 16, 17);
             }
 
             if (CheckBits(16, "Single Currency") == true)
@@ -884,8 +878,7 @@ namespace IxriZa
         {
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false) {
-                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 14, 15);
             }
             
             if (CheckBits(14, "Single Date") == true)
@@ -901,8 +894,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 14, 15);
             }
             
             if (CheckBits(14, "Multi Text") == true)
@@ -918,8 +910,7 @@ namespace IxriZa
             // Fix for old stub which doesnt contain blockcount (bug 10842)
             if (Bits.Length == 14 && IsNumeric(Bits[9]) == false)
             {
-                string[] temp1 = InsertIntoStringArray(Bits, 14, 15);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 14, 15);
             }
 
             if (CheckBits(14, "Multi Text Reverse") == true)
@@ -934,8 +925,7 @@ namespace IxriZa
 
             if (Bits.Length == 16)
             {
-                string[] temp1 = AppendToStringArray(Bits, 16, 17);
-                Bits = temp1;
+                Bits = AppendToStringArray(Bits, 16, 17);
             }
 
             if (CheckBits(16, "Multi Numeric") == true)
@@ -954,14 +944,12 @@ namespace IxriZa
         {
             // Fix for old stub which doesnt contain "blockcount"
             if (Bits.Length == 15 && IsNumeric(Bits[9]) == false) {
-                string[] temp1 = InsertIntoStringArray(Bits, 15, 18);
-                Bits = temp1;
+                Bits = InsertIntoStringArray(Bits, 15, 18);
             }
             // Fix for old stub which doesnt contain X & Y offset
             else if (Bits.Length == 17)
             {
-                string[] temp1 = AppendToStringArray(Bits, 17, 18);
-                Bits = temp1;
+                Bits = AppendToStringArray(Bits, 17, 18);
             }
 
             if (CheckBits(17, "Multi Currency") == true)
