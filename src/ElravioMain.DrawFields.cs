@@ -557,7 +557,6 @@ namespace IxriZa
 				//When printing the string, figure out the correct top and left coordinates - sometimes they'll need to change
 				//Some places may not need to change, but they'll work when called from different directions
 				//This is the trick to making my 'upside-downs' work.
-				float gLeft = 0;  
 				float gTop = 0;
 				if (gField.IsTable == true)
 				{
